@@ -1,7 +1,5 @@
-<%@ Page Language="C#" %>
-<%@ Import Namespace="TratamentoExcecoes" %>
 <%
-    Excecoes excecoes = new Excecoes();
+    var excecoes = new TratamentoExcecoes.Excecoes();
     excecoes.FileName = Request["arquivo"] ?? excecoes.FileName;
     if (Request["acao"] == "salvar")
     {

@@ -14,6 +14,7 @@ namespace TratamentoExcecoes
         // Criei a propriedade "FileName" que pegará o nome do arquivo passado e
         // salvará na variável "name"
         string name = "Excecoes.txt";  // Valor padrão, caso não se passe nada.
+        static readonly object trava = new object();  // Um salvamento por vez.
 
         public string FileName
         {
@@ -32,8 +33,11 @@ namespace TratamentoExcecoes
             string path = System.Web.HttpContext.Current.Server.MapPath(FileName);
 
             // Método que salva o StackTrace da classe System.Exception, no caminho salvo na string path
-            System.IO.File.AppendAllText(path, DateTime.Now.ToString() + " - " + ex.StackTrace + "\n" +
-                "------------------------------------------" + "\n");
+            lock (trava)
+            {
+                System.IO.File.AppendAllText(path, DateTime.Now.ToString() + " - " + ex.StackTrace + "\n" +
+                    "------------------------------------------" + "\n");
+            }
         }
 
         /// <summary>

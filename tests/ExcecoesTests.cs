@@ -46,8 +46,8 @@ public class ExcecoesTests
     public void SavesEntries()
     {
         string entry = ".+ - " + Regex.Escape((string)host.Run(Save)) + "\n-{42}\n";
-        host.Run(Save);
-        Assert.Matches("^(" + entry + "){2}$", File.ReadAllText(dir + "Excecoes.txt"));
+        System.Threading.Tasks.Parallel.For(0, 99, i => host.Run(Save));
+        Assert.Matches("^(" + entry + "){100}$", File.ReadAllText(dir + "Excecoes.txt"));
     }
 
     [Fact]
