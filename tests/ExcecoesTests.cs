@@ -9,7 +9,7 @@ using Xunit;
 public class ExcecoesTests
 {
     // Runs calls in an ASP.NET domain
-    public class H : MarshalByRefObject
+    public class Host : MarshalByRefObject
     {
         public object Run(Func<Excecoes, object> call)
         {
@@ -19,14 +19,14 @@ public class ExcecoesTests
     }
 
     readonly string dir = Path.GetTempPath() + Guid.NewGuid() + "/";
-    readonly H host;
+    readonly Host host;
 
     public ExcecoesTests()
     {
         Directory.CreateDirectory(dir + "bin");
         foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
             File.Copy(dll, dir + "bin/" + Path.GetFileName(dll));
-        host = (H)ApplicationHost.CreateApplicationHost(typeof(H), "/", dir);
+        host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", dir);
     }
 
     static object Save(Excecoes excecoes)
